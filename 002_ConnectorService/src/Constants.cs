@@ -1,0 +1,60 @@
+using ConnectorService.Properties;
+using System;
+using System.Configuration;
+
+namespace ConnectorService
+{
+    public class Constants
+    {
+        public static class EventLog
+        {
+            public static string EventLogSourceNameConst
+            {
+                get
+                {
+                    string serviceName = ConfigurationManager.AppSettings["ServiceName"]?.ToString();
+                    if (string.IsNullOrEmpty(serviceName))
+                    {
+                        throw new ArgumentNullException("App.Config contains empty a ServiceName section");
+                    }
+                    return serviceName;
+                }
+                set
+                {
+                    ConfigurationManager.AppSettings["ServiceName"] = value;
+                }
+            }
+            public static string ScopeConst
+            {
+                get { return _scopeConst; }
+                set { _scopeConst = value; }
+            }
+
+            internal static string _scopeConst = "Application";
+        }
+
+        public static string ConnectorName
+        {
+            get
+            {
+                string conName = ConfigurationManager.AppSettings["ConnectorName"]?.ToString();
+                if (string.IsNullOrWhiteSpace(conName))
+                {
+                    throw new ArgumentNullException("App.Config contains empty a ConnectorName section");
+                }
+                return conName;
+            }
+
+            set
+            {
+                ConfigurationManager.AppSettings["ConnectorName"] = value;
+            }
+        }
+
+        internal static string ConnectorDescription = "Performs connector operations for " + ConnectorName;
+
+        public const int DefaultNewTaskCheckIntervalMs = 2000;
+
+        public const int SleepMSBeforeRecheckReadyTargets = 200;
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Declares an internal builder that hands out a RabbitMQSenderBuilder.
+ */
+using ConnectorService.Builders;
+
+namespace ConnectorService.Interfaces
+{
+    interface ISenderBuilder
+    {
+        RabbitMQSenderBuilder RabbitMQBulder();
+    }
+}

@@ -1,0 +1,7 @@
+namespace IAMQueryManager.Interfaces
+{
+    interface IQuerySender
+    {
+        void SendQuery();  
+    }
+}

@@ -1,0 +1,7 @@
+namespace IAMQueryManager.Interfaces
+{
+    public interface IRabbitMqReceiverBroadcast : IReceiver<Entities.EventArguments.ReceiveMessageArgs>
+    {
+        void Run(IBrokerConnectionParams connectionParams);
+    }
+}

@@ -1,0 +1,7 @@
+namespace IAMQueryManager.Interfaces
+{
+    public interface ISender
+    {
+        void SendRequest();
+    }
+}

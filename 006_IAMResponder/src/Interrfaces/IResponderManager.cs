@@ -1,0 +1,9 @@
+using System;
+
+namespace IAMResponder.Interrfaces
+{
+    public interface IResponderManager
+    {
+        IResponder CreateResponder(Uri uri);
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ProcessingTargetsCore.Interfaces;
+using System.Diagnostics;
+
+namespace ProcessingTargetsCore
+{
+    public  abstract class AbstractBulkPorcessor<T, Tres>
+    {
+        private IServiceConfiguration IQueueConfiguration { get; set;  }
+        List<WorkTask> _list = new List<WorkTask>();
+
+        public  AbstractBulkPorcessor(IServiceConfiguration iQueueConfiguration=null)
+        {
+            IQueueConfiguration = iQueueConfiguration ?? throw new ArgumentNullException("container can not be null at AbstractBulkPorcessor ctor");
+        }
+
+
+        int count;
+
+        public virtual void AddTask(Func<T, Tres> funcToQueue, Action<WorkCallback<Tres,T>> callback, T param)
+        {
+            _list.Add(new WorkTask(funcToQueue, callback, param, count++));
+        }
+
+        protected void Run()
+        {
+            int workCount = GetThreadCount();
+            Stopwatch stopWatch = new Stopwatch();
+            stopWatch.Start();
+            _list.AsParallel().WithDegreeOfParallelism(workCount).ForAll(task =>
+            {
+                try
+                {
+                    Tres res = task.Function(task.Param);
+                    if (task.Callback != null) task.Callback(new WorkCallback<Tres, T>(res, task.Param));
+                }
+                catch (Exception ex)
+                {
+                    if (task.Callback != null) task.Callback(new WorkCallback<Tres,T>(task.Param, ex));
+                }
+            });
+
+            stopWatch.Stop();
+        }
+
+        const int DefaultMaxThreadConst = 8;
+        private int GetThreadCount()
+        {
+            int count = IQueueConfiguration == null ? DefaultMaxThreadConst : IQueueConfiguration.GetWorkerThreadSettingCount();
+            if (count <= 0)
+                count = DefaultMaxThreadConst;
+            else if (count > 100)
+                count = 100;
+            return count;
+        }
+
+        class WorkTask
+        {
+           public readonly int Number;
+            public WorkTask(Func<T, Tres> funcToQueue, Action<WorkCallback<Tres, T>> callback, T param , int count)
+            {
+                Function = funcToQueue;
+                Callback = callback;
+                Param = param;
+                Number = count;
+            }
+
+            public Func<T, Tres> Function { get; private set; }
+
+            public Action<WorkCallback<Tres, T>> Callback { get; private set; }
+
+            public T Param { get; private set; }
+        }
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace ProcessingTargetsCore.Interfaces
+{
+    public interface IServiceConfiguration
+    {
+        int GetWorkerThreadSettingCount();
+    }
+}

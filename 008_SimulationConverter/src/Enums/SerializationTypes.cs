@@ -1,0 +1,9 @@
+namespace SimulationConverter.Enums
+{
+    public enum SerializationTypes
+    {
+        Binary,
+        XML,
+        JSON
+    }
+}
