@@ -6,7 +6,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
-using System.Management.Automation.Tracing;
 using System.Security;
 using System.Web.Script.Serialization;
 using System.Reflection;

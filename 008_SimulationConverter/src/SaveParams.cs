@@ -202,7 +202,7 @@ namespace SimulationConverter
 
         private void SerializationJSON(PsParam psParam)
         {
-            string json = Newtonsoft.Json.JsonConvert.SerializeObject(psParam);
+            string json = Newtonsoft.Json.JsonConvert.SerializeObject(new List<PsParam> { psParam });
             File.WriteAllText(PathToSave, json);
         }
 

@@ -14,7 +14,7 @@ namespace IAMQueryManager.RabbitMQBroker
 
         private IBrokerConnectionParams _brokerCredentials;
         private IModel _channel;
-        private IConnection _connection;
+        private IAutorecoveringConnection _connection;
         private ConnectionFactory _connectionFactory;
         private EventingBasicConsumer _consumer;
 
@@ -36,7 +36,7 @@ namespace IAMQueryManager.RabbitMQBroker
         {
             string typeId = "";
             var body = e.Body;
-            var message = Encoding.UTF8.GetString(body);
+            var message = Encoding.UTF8.GetString(body.ToArray());
             var operation = (e.BasicProperties.Headers?.ContainsKey(HeaderConstants.APIName) ?? false) ? Encoding.UTF8.GetString(e.BasicProperties.Headers[HeaderConstants.APIName] as byte[]) : string.Empty;
             var replyTo = (!string.IsNullOrEmpty(e.BasicProperties.ReplyTo)) ? e.BasicProperties.ReplyTo : string.Empty;
 
@@ -105,7 +105,7 @@ namespace IAMQueryManager.RabbitMQBroker
             
             _connectionFactory.Port = _brokerCredentials.Port;
 
-            _connection = _connectionFactory.CreateConnection();
+            _connection = (IAutorecoveringConnection)_connectionFactory.CreateConnection();
             _connection.ConnectionShutdown += Connection_ConnectionShutdown;
             _connection.ConnectionRecoveryError += Connection_ConnectionRecoveryError;
             _connection.ConnectionBlocked += Connection_ConnectionBlocked;

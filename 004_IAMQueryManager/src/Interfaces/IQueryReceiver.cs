@@ -1,0 +1,6 @@
+namespace IAMQueryManager.Interfaces
+{
+    public interface IQueryReceiver
+    {
+    }
+}
