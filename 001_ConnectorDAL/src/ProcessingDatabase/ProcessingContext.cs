@@ -1,4 +1,3 @@
-using ConnectorDAL.CommandBuilders;
 using System.Data.Common;
 using System.Data.SqlServerCe;
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlServerCe;
 using System.Linq;
-using ConnectorDAL.CommandBuilders;
-using ConnectorDAL.Converters;
 using ConnectorDAL.Entity;
 using ConnectorDAL.ProcessingDatabase;
 using ConnectorDAL.ProcessingDatabase.Models;

@@ -1,0 +1,7 @@
+namespace ConnectorDAL.Common
+{
+    public interface IDatabaseGenerator
+    {
+        void GenerateDatabase(string connectionString);
+    }
+}

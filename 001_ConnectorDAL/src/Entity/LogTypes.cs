@@ -1,0 +1,14 @@
+using System.ComponentModel;
+
+namespace ConnectorDAL.Entity
+{
+    public enum LogTypes
+    {
+        [Description("Info")]
+        Info,
+        [Description("Warning")]
+        Warning,
+        [Description("Error")]
+        Error
+    }
+}
