@@ -1,9 +1,10 @@
+using System;
 using System.Collections;
+using System.Diagnostics;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using AuditService;
 using IAMResponder;
 using IAMResponder.CmdLets;
 using Xunit;
@@ -25,33 +26,41 @@ namespace Tests
         public void SendConnector35ResponseStoresLogWithChildLogs()
         {
             string address = FreeAddress();
-            var store = new AuditLogStore();
-            var host = AuditLogStore.Start(store, address);
-            try
+            var startInfo = new ProcessStartInfo("mono", "AuditService.exe " + address)
             {
-                string longResult = new string('x', 60);
-                var childLogs = new List<Hashtable>
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            using (var server = Process.Start(startInfo))
+            {
+                try
                 {
-                    new Hashtable { { "childLog.Action", "ADD" }, { "childLog.Result", "ok" } },
-                    new Hashtable { { "childLog.Action", "MODIFY" }, { "childLog.Result", longResult } }
-                };
-                var response = Cmdlets.Invoke<ResponderCmdl, Response>("ResponseUrl", address, "RequestID", "r1",
-                    "LogActionType", ActionType.ADD, "RequestResultMessage", "done", "ChildLogs", childLogs);
+                    Assert.StartsWith("Audit service listening", server.StandardOutput.ReadLine());
+                    string longResult = new string('x', 60);
+                    var childLogs = new List<Hashtable>
+                    {
+                        new Hashtable { { "childLog.Action", "ADD" }, { "childLog.Result", "ok" } },
+                        new Hashtable { { "childLog.Action", "MODIFY" }, { "childLog.Result", longResult } }
+                    };
+                    var response = Cmdlets.Invoke<ResponderCmdl, Response>("ResponseUrl", address, "RequestID", "r1",
+                        "LogActionType", ActionType.ADD, "RequestResultMessage", "done", "ChildLogs", childLogs);
 
-                Assert.True(response.Success);
-                Assert.Equal(ResponseStatus.Success, response.ResponseStatus);
-                Assert.Equal("1", response.ResponseValue);
-                var log = store.Logs.Single();
-                Assert.Equal("ADD", log.action);
-                Assert.Equal("done", log.result);
-                Assert.Equal("r1", log.customRecords.Single(r => r.key == "RequestId").value);
-                Assert.Equal(new[] { "ADD", "MODIFY" }, log.childLogs.Select(c => c.action));
-                Assert.Equal(longResult.Substring(0, 49), log.childLogs[1].result);
-                Assert.Equal(longResult, log.childLogs[1].customRecords.Single(r => r.key == "ExtendedResponse").value);
-            }
-            finally
-            {
-                host.Close();
+                    Assert.True(response.Success);
+                    Assert.Equal(ResponseStatus.Success, response.ResponseStatus);
+                    Assert.Equal("1", response.ResponseValue);
+                    var stored = Enumerable.Range(0, 6).Select(i => server.StandardOutput.ReadLine().Trim()).ToList();
+                    Assert.Equal(new[]
+                    {
+                        "log 1: action=ADD result=done", "log 1:   RequestId=r1",
+                        "child: action=ADD result=ok", "child:   ExtendedResponse=",
+                        "child: action=MODIFY result=" + longResult.Substring(0, 49), "child:   ExtendedResponse=" + longResult
+                    }, stored);
+                }
+                finally
+                {
+                    server.Kill();
+                }
             }
         }
 

@@ -13,7 +13,6 @@ using ConnectorDAL.Repositories;
 using ConnectorService.Builders;
 using ConnectorService.Common;
 using ConnectorService.Entities;
-using ConnectorService.Entities.Constants;
 using ConnectorService.Enums;
 using ConnectorService.Exceptions;
 using ConnectorService.Helpers;
@@ -30,7 +29,7 @@ using IAMQueryManager.RabbitMQBroker.Entities;
 using IAMRequestParseCmdlet.V4;
 using Newtonsoft.Json;
 using ProcessingTargetsCore.Interfaces;
-using Constants = ConnectorService.Entities.Constants.Constants;
+using Constants = ConnectorService.Constants;
 
 namespace ConnectorService
 {

@@ -32,7 +32,7 @@ namespace ConnectorService.Response
 
         private string GetReturnData(ProvisioningResponse provisioningResponse, UserConnectorObject connectorObjectMapper)
         {
-            if (provisioningResponse.OperationStatus == OperationStatus.Success)
+            if (provisioningResponse.OperationStatus == ProvisioningResponse.StatusCodeType.success)
             { return provisioningResponse.Message; }
 
             return String.Empty;
@@ -50,7 +50,7 @@ namespace ConnectorService.Response
             resp.managedSystemId = connectorObjectMapper?.attributes.FirstOrDefault()?.metaData?.managedSystemId;
             resp.applicationId = Common.ConnectorApplication.GetApplicationID();
 
-            if (provisioningResponse.OperationStatus == OperationStatus.Success)
+            if (provisioningResponse.OperationStatus == ProvisioningResponse.StatusCodeType.success)
             {
                 resp.success = true;
                 resp.status = PowershellResponseStatus.Success;

@@ -8,7 +8,6 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using System.Management.Automation;
-using System.Management.Automation.Host;
 using System.Management.Automation.Runspaces;
 using System.Security.Principal;
 using System.Text;
@@ -159,6 +158,45 @@ namespace ConnectorService.Workers
                 {
                     errorMessage = "Got Exception at RunPowerShellRequestCallbackScript - " + ex.ToString();
                     return false;
+                }
+            }
+        }
+
+        public string RunPowerShellResponseModificationCallback(string scriptPath, string requestData, out string errorMessage)
+        {
+            errorMessage = null;
+            if (string.IsNullOrWhiteSpace(scriptPath))
+            {
+                throw new ArgumentNullException("script path should not be null at RunPowerShellResponseModificationCallback");
+            }
+            if (!File.Exists(scriptPath))
+            {
+                throw new ArgumentException("specified scriptPath does not exist at RunPowerShellResponseModificationCallback");
+            }
+            using (var powershell = PowerShell.Create())
+            {
+                var powershellScriptCode = new StringBuilder();
+                powershellScriptCode.AppendLine("Param([System.String]$inputData)");
+                powershellScriptCode.AppendFormat("&'{0}'", EscapeSingleQuotes(scriptPath));
+
+                powershell.RunspacePool = _runspace;
+                powershell.AddScript(powershellScriptCode.ToString());
+                powershell.AddArgument(requestData);
+
+                try
+                {
+                    var output = new StringBuilder();
+                    foreach (PSObject psObject in powershell.Invoke())
+                    {
+                        output.AppendLine(psObject?.ToString());
+                    }
+                    errorMessage = GetPowerShellErrors(powershell);
+                    return output.ToString();
+                }
+                catch (Exception ex)
+                {
+                    errorMessage = "Got Exception at RunPowerShellResponseModificationCallback - " + ex.ToString();
+                    return null;
                 }
             }
         }

@@ -1,10 +1,8 @@
 using Autofac;
 using ConnectorDAL.Entity;
-using ConnectorDAL.Entity.ConnectorModels;
 using ConnectorDAL.ProcessingDatabase;
 using ConnectorDAL.ProcessingDatabase.Models;
 using ConnectorDAL.Repositories;
-using ConnectorService.Containers;
 using ConnectorService.Entities;
 using ConnectorService.Helpers;
 using ConnectorService.Interfaces;
