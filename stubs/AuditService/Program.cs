@@ -21,12 +21,12 @@ namespace AuditService
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Single)]
     public class AuditLogStore : AuditDataService
     {
-        public List<IdmAuditLog> Logs { get; } = new List<IdmAuditLog>();
+        private readonly List<IdmAuditLog> _logs = new List<IdmAuditLog>();
 
         public addLogResponse1 addLog(addLog1 request)
         {
-            Logs.Add(request.arg0);
-            string id = Logs.Count.ToString();
+            _logs.Add(request.arg0);
+            string id = _logs.Count.ToString();
             Print(request.arg0, "log " + id + ":");
             return new addLogResponse1 { @return = new Response { status = ResponseStatus.success, responseValue = id } };
         }
@@ -44,14 +44,6 @@ namespace AuditService
             }
         }
 
-        public static ServiceHost Start(AuditLogStore store, string address)
-        {
-            var host = new ServiceHost(store, new Uri(address));
-            host.AddServiceEndpoint(typeof(AuditDataService), new BasicHttpBinding(), "");
-            host.Open();
-            return host;
-        }
-
         public static void Main(string[] args)
         {
             if (args.Length != 1)
@@ -59,7 +51,9 @@ namespace AuditService
                 Console.Error.WriteLine("Usage: AuditService.exe http://127.0.0.1:PORT/audit");
                 return;
             }
-            Start(new AuditLogStore(), args[0]);
+            var host = new ServiceHost(new AuditLogStore(), new Uri(args[0]));
+            host.AddServiceEndpoint(typeof(AuditDataService), new BasicHttpBinding(), "");
+            host.Open();
             Console.WriteLine("Audit service listening at " + args[0]);
             Thread.Sleep(Timeout.Infinite);
         }

@@ -125,25 +125,8 @@ namespace ConnectorService.Workers
         public bool RunPowerShellRequestCallbackScript(string scriptPath, string requestData, out string errorMessage)
         {
             errorMessage = null;
-            if (string.IsNullOrWhiteSpace(scriptPath))
+            using (var powershell = CreateCallbackScript(scriptPath, requestData, "RunPowerShellRequestCallbackScript"))
             {
-                throw new ArgumentNullException("script path should not be null at RunPowerShellRequestCallbackScript");
-            }
-            if (!File.Exists(scriptPath))
-            {
-                throw new ArgumentException("specified scriptPath does not exist at RunPowerShellRequestCallbackScript");
-            }
-            using (var powershell = PowerShell.Create())
-            {
-                //method call code
-                var powershellScriptCode = new StringBuilder();
-                powershellScriptCode.AppendLine("Param([System.String]$inputData)");
-                powershellScriptCode.AppendFormat("&'{0}'", EscapeSingleQuotes(scriptPath));
-
-                powershell.RunspacePool = _runspace;
-                powershell.AddScript(powershellScriptCode.ToString());
-                powershell.AddArgument(requestData);
-
                 try
                 {
                     powershell.Invoke();
@@ -165,24 +148,8 @@ namespace ConnectorService.Workers
         public string RunPowerShellResponseModificationCallback(string scriptPath, string requestData, out string errorMessage)
         {
             errorMessage = null;
-            if (string.IsNullOrWhiteSpace(scriptPath))
+            using (var powershell = CreateCallbackScript(scriptPath, requestData, "RunPowerShellResponseModificationCallback"))
             {
-                throw new ArgumentNullException("script path should not be null at RunPowerShellResponseModificationCallback");
-            }
-            if (!File.Exists(scriptPath))
-            {
-                throw new ArgumentException("specified scriptPath does not exist at RunPowerShellResponseModificationCallback");
-            }
-            using (var powershell = PowerShell.Create())
-            {
-                var powershellScriptCode = new StringBuilder();
-                powershellScriptCode.AppendLine("Param([System.String]$inputData)");
-                powershellScriptCode.AppendFormat("&'{0}'", EscapeSingleQuotes(scriptPath));
-
-                powershell.RunspacePool = _runspace;
-                powershell.AddScript(powershellScriptCode.ToString());
-                powershell.AddArgument(requestData);
-
                 try
                 {
                     var output = new StringBuilder();
@@ -199,6 +166,29 @@ namespace ConnectorService.Workers
                     return null;
                 }
             }
+        }
+
+        //a callback script gets the request data as $inputData
+        private PowerShell CreateCallbackScript(string scriptPath, string requestData, string caller)
+        {
+            if (string.IsNullOrWhiteSpace(scriptPath))
+            {
+                throw new ArgumentNullException("script path should not be null at " + caller);
+            }
+            if (!File.Exists(scriptPath))
+            {
+                throw new ArgumentException("specified scriptPath does not exist at " + caller);
+            }
+            var powershell = PowerShell.Create();
+            //method call code
+            var powershellScriptCode = new StringBuilder();
+            powershellScriptCode.AppendLine("Param([System.String]$inputData)");
+            powershellScriptCode.AppendFormat("&'{0}'", EscapeSingleQuotes(scriptPath));
+
+            powershell.RunspacePool = _runspace;
+            powershell.AddScript(powershellScriptCode.ToString());
+            powershell.AddArgument(requestData);
+            return powershell;
         }
 
         private string GetPowerShellErrors(PowerShell powershell)
