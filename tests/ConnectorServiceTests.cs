@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.ServiceProcess;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using RabbitMQ.Client;
@@ -44,6 +45,15 @@ namespace Tests
                 Assert.Equal(0u, service.Channel.QueueDeclarePassive(receiveQueue).ConsumerCount);
                 Assert.Contains("Disconnected broadcast", service.LogMessages());
             }
+        }
+
+        [Fact]
+        public void InstallerNamesTheServiceFromTheServiceConfiguration()
+        {
+            var installer = new ConnectorService.ProjectInstaller().Installers.OfType<ServiceInstaller>().Single();
+
+            Assert.Equal("ConnectorService", installer.ServiceName);
+            Assert.Equal("Performs connector operations for WindowsServiceConnector", installer.Description);
         }
 
         [Fact]
@@ -104,8 +114,7 @@ namespace Tests
                 Assert.Equal("c-1", (string)reply["connectorId"]);
                 Assert.Equal("WindowsServiceConnector", (string)reply["applicationId"]);
                 Assert.False(string.IsNullOrEmpty((string)reply["host"]));
-                try {                 service.WaitForLog("Broadcast deserialize error: System.Exception: object is null");
- } finally { Console.WriteLine(string.Join("\n", service.LogMessages().Where(m => m.IndexOf("broad", StringComparison.OrdinalIgnoreCase) >= 0 || m.Contains("Error") ).Select(m => m.Substring(0, Math.Min(300, m.Length))))); }
+                service.WaitForLog("Broadcast deserialize error: System.Exception: object is null");
             }
         }
     }

@@ -6,13 +6,15 @@ namespace ConnectorService
 {
     public class Constants
     {
+        private static readonly KeyValueConfigurationCollection AppSettings = ConfigurationManager.OpenExeConfiguration(typeof(Constants).Assembly.Location).AppSettings.Settings;
+
         public static class EventLog
         {
             public static string EventLogSourceNameConst
             {
                 get
                 {
-                    string serviceName = ConfigurationManager.AppSettings["ServiceName"]?.ToString();
+                    string serviceName = AppSettings["ServiceName"]?.Value;
                     if (string.IsNullOrEmpty(serviceName))
                     {
                         throw new ArgumentNullException("App.Config contains empty a ServiceName section");
@@ -21,7 +23,8 @@ namespace ConnectorService
                 }
                 set
                 {
-                    ConfigurationManager.AppSettings["ServiceName"] = value;
+                    AppSettings.Remove("ServiceName");
+                    AppSettings.Add("ServiceName", value);
                 }
             }
             public static string ScopeConst
@@ -37,7 +40,7 @@ namespace ConnectorService
         {
             get
             {
-                string conName = ConfigurationManager.AppSettings["ConnectorName"]?.ToString();
+                string conName = AppSettings["ConnectorName"]?.Value;
                 if (string.IsNullOrWhiteSpace(conName))
                 {
                     throw new ArgumentNullException("App.Config contains empty a ConnectorName section");
@@ -47,7 +50,8 @@ namespace ConnectorService
 
             set
             {
-                ConfigurationManager.AppSettings["ConnectorName"] = value;
+                AppSettings.Remove("ConnectorName");
+                AppSettings.Add("ConnectorName", value);
             }
         }
 
