@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using ConnectorDAL.Common;
 using ConnectorDAL.LogDatabase.Models;
 
 namespace ConnectorDAL
@@ -56,7 +57,7 @@ namespace ConnectorDAL
                     continue;
                 }
                 Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
-                property.SetValue(target, column.Value == null || column.Value == DBNull.Value ? null : Convert.ChangeType(column.Value, type));
+                property.SetValue(target, column.Value.IsDbNull() ? null : Convert.ChangeType(column.Value, type));
             }
         }
     }

@@ -167,7 +167,8 @@ namespace System.Management.Automation
 
         private static IEnumerable<string> SplitLines(string text)
         {
-            return text.TrimEnd('\r', '\n').Length == 0 ? new string[0] : text.TrimEnd('\r', '\n').Split('\n');
+            string trimmed = text.TrimEnd('\r', '\n');
+            return trimmed.Length == 0 ? new string[0] : trimmed.Split('\n');
         }
 
         private static string ToLiteral(object value)
