@@ -35,10 +35,10 @@ namespace Tests
         [Fact]
         public void StoredRequestsAreProcessedAnsweredAndRemoved()
         {
-            string runs = Path.GetTempFileName();
+            string runs = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
             string script = "$data = $requestData | ConvertFrom-Json\n" +
                 "$identity = ([Text.Encoding]::UTF8.GetString([Convert]::FromBase64String($data.Request)) | ConvertFrom-Json).attributes[0].identityValue\n" +
-                "Add-Content -Path '" + runs + "' -Value \"$identity $isImmediate\"\n" +
+                "Add-Content -Path (Join-Path '" + runs + "' $identity) -Value \"$identity $isImmediate\"\n" +
                 "if ($identity -eq 'fail') { Write-Error \"cannot provision $identity\" }\n";
             using (var service = new ServiceHarness(script))
             {
@@ -55,7 +55,7 @@ namespace Tests
                 Assert.Contains("cannot provision fail", (string)responses["fail"]["errorText"]);
                 Assert.Equal("Success", (string)responses["done"]["status"]);
                 Assert.Equal("Success", (string)responses["rest"]["status"]);
-                Assert.Equal(new[] { "fail False", "jdoe False", "rest False" }, File.ReadAllLines(runs).OrderBy(l => l));
+                Assert.Equal(new[] { "fail False", "jdoe False", "rest False" }, Directory.GetFiles(runs).SelectMany(File.ReadAllLines).OrderBy(l => l));
                 var repository = DatabaseManager.CreateProvisioningRepository(service.Settings["DBConnectionString"]);
                 ServiceHarness.WaitFor(() => !repository.GetRequests().Any() && !repository.GetProvisioningTargets().Any(), 10, "the answered requests to be removed");
             }
@@ -70,7 +70,7 @@ namespace Tests
                 string newQueue = service.Settings["RabbitMQReceiveQueryName"] + "-new";
                 service.Settings["RabbitMQReceiveQueryName"] = newQueue;
                 service.WriteSettings();
-                service.WaitForLog("Reconnecting to message broker");
+                service.WaitForLog("Subscribed on received event");
                 ServiceHarness.WaitFor(() => service.Channel.QueueDeclarePassive(newQueue).ConsumerCount == 1, 10, "a consumer on " + newQueue);
 
                 service.Settings["EnableDashboard"] = "false";
