@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Management.Automation;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using SimulationConverter;
 using SimulationConverter.Entities;
 using SimulationConverter.Enums;
@@ -49,6 +53,28 @@ namespace Tests
 
             Assert.Equal("enable", restored.Function);
             Assert.Equal("add", restored.GroupsMap["Admins"]);
+        }
+
+        [Fact]
+        public void SaveLyncParamsReportsJsonAsUnsupported()
+        {
+            var powershell = Cmdlets.Create<SaveLyncParams>("SavedParam", new LyncParam(), "PathToSave", Path.GetTempFileName(), "SerializationType", SerializationTypes.JSON);
+
+            Assert.Empty(powershell.Invoke());
+            Assert.IsType<NotSupportedException>(powershell.Streams.Error.Single().Exception);
+        }
+
+        [Fact]
+        public void RestorePsParamsRefusesBinaryFileOfOtherTypes()
+        {
+            var path = Path.GetTempFileName();
+            using (var file = File.Create(path))
+            {
+                new BinaryFormatter().Serialize(file, new Version(1, 2));
+            }
+
+            var ex = Assert.Throws<CmdletInvocationException>(() => Cmdlets.Create<ReadPsParams>("FileName", path, "SerializationType", SerializationTypes.Binary).Invoke());
+            Assert.IsType<SerializationException>(ex.InnerException);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Management.Automation;
 using SimulationConverter.Actors;
 using SimulationConverter.Entities;
@@ -36,6 +37,9 @@ namespace SimulationConverter
 				case SerializationTypes.XML:
 					DeserializeXML();
 					break;
+				default:
+					WriteError(new ErrorRecord(new NotSupportedException("LyncParams can not be restored from " + serializationType), string.Empty, ErrorCategory.InvalidArgument, serializationType));
+					break;
 			}
 		}
 		private void DeserializeXML()
@@ -49,7 +53,7 @@ namespace SimulationConverter
 		}
 		private void DeserializeBinary()
 		{
-			LyncParam result = BinarySerializer.DeserializeBinary(fileName) as LyncParam;
+			LyncParam result = (LyncParam)BinarySerializer.DeserializeBinary(fileName);
 			WriteObject(result);
 		}
 		

@@ -57,7 +57,7 @@ namespace SimulationConverter
 
         private void DeserializeBinary()
         {
-            PsParam result = BinarySerializer.DeserializeBinary(fileName) as PsParam;
+            PsParam result = (PsParam)BinarySerializer.DeserializeBinary(fileName);
             result = result.ConvertToCaseInsensetiveDictionaries();
             WriteObject(result);
         }

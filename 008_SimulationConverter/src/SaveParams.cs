@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -58,6 +59,7 @@ namespace SimulationConverter
                     XMLSerializer.SerializeXML(savedParam, typeof(LyncParam), pathToSave);
                     break;
                 default:
+                    WriteError(new ErrorRecord(new NotSupportedException("LyncParams can not be saved as " + serializationType), string.Empty, ErrorCategory.InvalidArgument, serializationType));
                     break;
             }
         }

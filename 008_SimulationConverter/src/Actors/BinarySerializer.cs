@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
@@ -17,12 +20,42 @@ namespace SimulationConverter.Actors
         internal static object DeserializeBinary(string fileName)
         {
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new SavedParamsBinder();
             object savedObject = new object();
             using (FileStream fs = new FileStream(fileName, FileMode.Open))
             {
                 savedObject = bf.Deserialize(fs);
             }
             return savedObject;
+        }
+
+        // Lets a file name only the saved parameter classes and the strings, dictionaries and comparers they hold.
+        private sealed class SavedParamsBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (!IsSavedParamsType(type))
+                {
+                    throw new SerializationException(string.Format("Type '{0}' is not a saved parameters type", typeName));
+                }
+                return type;
+            }
+
+            private static bool IsSavedParamsType(Type type)
+            {
+                if (type == null)
+                {
+                    return false;
+                }
+                if (type.IsArray)
+                {
+                    return IsSavedParamsType(type.GetElementType());
+                }
+                bool known = type.Assembly == typeof(BinarySerializer).Assembly || type == typeof(string)
+                    || typeof(StringComparer).IsAssignableFrom(type) || type.Namespace == "System.Collections.Generic";
+                return known && type.GetGenericArguments().All(IsSavedParamsType);
+            }
         }
     }
 }
