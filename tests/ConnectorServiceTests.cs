@@ -48,6 +48,33 @@ namespace Tests
         }
 
         [Fact]
+        public void StartFailsWhenTheChecksFail()
+        {
+            using (var service = new ServiceHarness())
+            {
+                service.Settings["ProvisioningScriptPath"] = "";
+                service.WriteSettings();
+
+                Assert.Throws<ConnectorService.Exceptions.CheckArgumentException>(() => service.Start());
+            }
+        }
+
+        [Fact]
+        public void TimerIntervalIsReadInSeconds()
+        {
+            using (var service = new ServiceHarness())
+            {
+                service.Settings["DBChecksIntervalSec"] = "30";
+                service.WriteSettings();
+                var timer = new ConnectorService.ServiceTimer(ConnectorDAL.DatabaseManager.CreateLogRepository(service.Settings["DBLogConnectionString"]));
+
+                timer.ApplyTimerInterval(new ConnectorConfigurator.Workers.ConfigFileWorker("WindowsServiceConnector"));
+
+                Assert.Equal(30000, timer.Interval);
+            }
+        }
+
+        [Fact]
         public void InstallerNamesTheServiceFromTheServiceConfiguration()
         {
             var installer = new ConnectorService.ProjectInstaller().Installers.OfType<ServiceInstaller>().Single();

@@ -34,7 +34,7 @@ namespace Tests
                 { "RabbitMQReceiveQueryName", "requests-" + id }, { "RabbitMQResponseQueryName", "responses-" + id },
                 { "DBConnectionString", "Data Source=" + Path.Combine(Folder, "Processing.sdf") },
                 { "DBLogConnectionString", "Data Source=" + Path.Combine(Folder, "Log.sdf") },
-                { "ProvisioningScriptPath", ScriptPath }, { "DBChecksIntervalSec", "300" }, { "MaxThreadCount", "2" },
+                { "ProvisioningScriptPath", ScriptPath }, { "DBChecksIntervalSec", "1" }, { "MaxThreadCount", "2" },
                 { "SaveDebugLogEnabled", "true" }, { "EnableDashboard", "true" }, { "IsExecutedImmediate", "true" }
             };
             WriteSettings();

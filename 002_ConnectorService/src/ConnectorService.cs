@@ -71,10 +71,10 @@ namespace ConnectorService
                 .As<IServiceConfiguration>();
 
             builder.RegisterType<ProcessingRequestManager>()
-                .As<IProcessingRequestManager>();
+                .As<IProcessingRequestManager>().ExternallyOwned();
 
             builder.RegisterType<PowershellWorker>()
-                .As<IPowershellWorker>();
+                .As<IPowershellWorker>().ExternallyOwned();
 
             builder.RegisterType<IAMConfigFileWorker>()
                 .As<IConfigFileWorker>();
@@ -84,7 +84,7 @@ namespace ConnectorService
 
             builder.RegisterType<SenderBuilder>().As<ISenderBuilder>();
 
-            builder.RegisterType<OperationProcessor>().As<IOperationProcessor>();
+            builder.RegisterType<OperationProcessor>().As<IOperationProcessor>().ExternallyOwned();
 
             builder.RegisterType<IAMResponse>().As<IIAMResponse>();
 
@@ -204,6 +204,7 @@ namespace ConnectorService
             {
                 AddLogEntry("Service start with error: " + ex.ToString(), LogType.Error, ReflectionHelper.GetFullMethodName(),
                     "");
+                throw;
             }
         }
 
@@ -681,9 +682,12 @@ namespace ConnectorService
             {
                 try
                 {
-                    var worker = _container.Resolve<ConfigFileWorker>();
-                    _timer.AutoReset = true;
-                    _timer.ApplyTimerInterval(worker);
+                    if (!_isServiceStopRequested)
+                    {
+                        var worker = _container.Resolve<ConfigFileWorker>();
+                        _timer.AutoReset = true;
+                        _timer.ApplyTimerInterval(worker);
+                    }
                 }
                 finally
                 {

@@ -86,7 +86,7 @@ namespace ConnectorService
             try
             {
                 string timerInterval = configWorker.GetValue("DBChecksIntervalSec");
-                this.Interval = timerInterval.StringToIntOrDefault(Constants.DefaultNewTaskCheckIntervalMs);
+                this.Interval = timerInterval.StringToIntOrDefault(Constants.DefaultNewTaskCheckIntervalMs / 1000) * 1000;
             }
             catch (Exception)
             {

@@ -41,7 +41,7 @@ namespace ConnectorService.Entities
 
         public override int GetHashCode()
         {
-            return Request.RequestId.GetHashCode();
+            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(Request.RequestId);
         }
     }
 }

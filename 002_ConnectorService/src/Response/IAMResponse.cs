@@ -83,6 +83,7 @@ namespace ConnectorService.Response
                     resp.communicationException = x.communicationException;
                     if (x.THROW_FAIL)
                     {
+                        resp.success = false;
                         resp.failure = true;
                         resp.status = PowershellResponseStatus.Failure;
                         resp.errorCode = PowershellResponseErrorCode.Change_Operation_Failed;

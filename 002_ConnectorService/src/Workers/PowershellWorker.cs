@@ -80,6 +80,7 @@ namespace ConnectorService.Workers
                             errorMessage.AppendLine();
                         }
                         provisioningResult.ErrorMessage.Add(errorMessage.ToString());
+                        errorMessage.Clear();
                     }
                 }
                 else {
@@ -296,6 +297,7 @@ namespace ConnectorService.Workers
                             errorMessage.AppendLine();
                         }
                         provisioningResult.ErrorMessage.Add(errorMessage.ToString());
+                        errorMessage.Clear();
                     }
                 }
                 else

@@ -138,10 +138,11 @@ namespace ConnectorService.Workers
                         logManager.WriteDebugLog(string.Format("Run processing Request Id {0}; {1}", _currentRequestInProgress.Id, _currentRequestInProgress.RequestId), LogType.Info, ReflectionHelper.GetFullMethodName(), _currentRequestInProgress.RequestId);
 
                         //Start request processing
-                        var processingManager = _container.Resolve<IProcessingRequestManager>();
-                        RequestTargetsCollection requestedTargets
-                            = processingManager.RunProcessing(_currentRequestInProgress.Id);
-                        processingManager.Dispose();
+                        RequestTargetsCollection requestedTargets;
+                        using (var processingManager = _container.Resolve<IProcessingRequestManager>())
+                        {
+                            requestedTargets = processingManager.RunProcessing(_currentRequestInProgress.Id);
+                        }
 
                         if (requestedTargets == null)
                         {

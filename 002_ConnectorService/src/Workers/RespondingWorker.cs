@@ -90,7 +90,7 @@ namespace ConnectorService.Workers
                     {
                         var logManager = _container.Resolve<ILogManager>();                        
                         var targetsRepository = _container.Resolve<IProvisioningTargetsRepository>();
-                        var operationProcessor = _container.Resolve<IOperationProcessor>();
+                        using var operationProcessor = _container.Resolve<IOperationProcessor>();
                         if (IsCanceled)
                         {
                             logManager.WriteCompleteLog("Responding was canceled", LogType.Warning, ReflectionHelper.GetFullMethodName());
@@ -186,6 +186,10 @@ namespace ConnectorService.Workers
                         _isRespondingRunning = false;
                     }
 
+                }
+                if (!IsCanceled && _responsesPendingQueue.Count > 0)
+                {
+                    Run();
                 }
             }
 
