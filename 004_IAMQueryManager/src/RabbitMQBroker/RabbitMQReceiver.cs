@@ -68,19 +68,27 @@ namespace IAMQueryManager.RabbitMQBroker
             _connection.RecoverySucceeded += Connection_RecoverySucceeded;
             _connection.CallbackException += Connection_CallbackException;
 
-            _channel = _connection.CreateModel();
+            try
+            {
+                _channel = _connection.CreateModel();
 
-            _channel.CallbackException += Channel_CallbackException;
+                _channel.CallbackException += Channel_CallbackException;
 
-            _channel.BasicQos(prefetchSize: 0, prefetchCount: 1, global: false);
+                _channel.BasicQos(prefetchSize: 0, prefetchCount: 1, global: false);
 
-            _channel.QueueDeclare(_brokerCredentials.SendQueueName, _brokerCredentials.Durable, _brokerCredentials.Exclusive, _brokerCredentials.AutoDelete, _brokerCredentials.Arguments);
+                _channel.QueueDeclare(_brokerCredentials.SendQueueName, _brokerCredentials.Durable, _brokerCredentials.Exclusive, _brokerCredentials.AutoDelete, _brokerCredentials.Arguments);
 
 
 
-            _consumer = new EventingBasicConsumer(_channel);
-            _consumer.Received += Consumer_Received;
-            _channel.BasicConsume(_brokerCredentials.SendQueueName, false, _consumer);
+                _consumer = new EventingBasicConsumer(_channel);
+                _consumer.Received += Consumer_Received;
+                _channel.BasicConsume(_brokerCredentials.SendQueueName, false, _consumer);
+            }
+            catch
+            {
+                _connection.Close();
+                throw;
+            }
         }
 
         private void Channel_CallbackException(object sender, CallbackExceptionEventArgs e)

@@ -105,6 +105,10 @@ namespace IAMQueryManager.RabbitMQBroker
             
             _connectionFactory.Port = _brokerCredentials.Port;
 
+            if (_connection != null && _connection.IsOpen)
+            {
+                _connection.Close();
+            }
             _connection = (IAutorecoveringConnection)_connectionFactory.CreateConnection();
             _connection.ConnectionShutdown += Connection_ConnectionShutdown;
             _connection.ConnectionRecoveryError += Connection_ConnectionRecoveryError;
@@ -120,7 +124,7 @@ namespace IAMQueryManager.RabbitMQBroker
 
             _channel.QueueDeclare(_brokerCredentials.SendQueueName, _brokerCredentials.Durable, _brokerCredentials.Exclusive, _brokerCredentials.AutoDelete, _brokerCredentials.Arguments);
 
-            _channel.QueueBind(_brokerCredentials.SendQueueName, _brokerCredentials.ExchangeName, _brokerCredentials.RoutingKey);
+            _channel.QueueBind(_brokerCredentials.SendQueueName, _brokerCredentials.ExchangeName, _brokerCredentials.RoutingKey ?? string.Empty);
 
 
             _consumer = new EventingBasicConsumer(_channel);

@@ -78,6 +78,12 @@ namespace IAMQueryManager.RabbitMQBroker.Entities
             BrokerVirtualHost = paramz.BrokerVirtualHost;
             ReceiveQueueName = paramz.ReceiveQueueName;
             SendQueueName = paramz.SendQueueName;
+            ExchangeName = paramz.ExchangeName;
+            RoutingKey = paramz.RoutingKey;
+            Exclusive = paramz.Exclusive;
+            AutoDelete = paramz.AutoDelete;
+            Durable = paramz.Durable;
+            Arguments = paramz.Arguments;
 
             Port = connectionParams.Port;
         }
@@ -104,14 +110,14 @@ namespace IAMQueryManager.RabbitMQBroker.Entities
                 && string.Equals(BrokerUsername, paramz.BrokerUsername, StringComparison.InvariantCultureIgnoreCase)
                 && string.Equals(BrokerPassword, paramz.BrokerPassword, StringComparison.InvariantCultureIgnoreCase)
                 && string.Equals(BrokerVirtualHost, paramz.BrokerVirtualHost, StringComparison.InvariantCultureIgnoreCase)
-                && string.Equals(SendQueueName, paramz.SendQueueName, StringComparison.InvariantCultureIgnoreCase)
-                && string.Equals(ReceiveQueueName, paramz.ReceiveQueueName, StringComparison.InvariantCultureIgnoreCase)
+                && string.Equals(SendQueueName, paramz.SendQueueName, StringComparison.Ordinal)
+                && string.Equals(ReceiveQueueName, paramz.ReceiveQueueName, StringComparison.Ordinal)
                 && Port == paramz.Port;
         }
 
         public override int GetHashCode()
         {
-            return (BrokerHost ?? string.Empty+BrokerUsername).GetHashCode();
+            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(BrokerHost ?? string.Empty+BrokerUsername);
         }
     }
 }
