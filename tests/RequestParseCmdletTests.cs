@@ -51,6 +51,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ConvertToConnectorVariablesV4TakesValuesWithoutOperationAndEmptyValueLists()
+        {
+            var json = "{\"attributes\":[{\"identityName\":\"sAMAccountName\",\"identityValue\":\"jdoe\",\"type\":\"USER\",\"metaData\":{\"requestID\":\"r1\",\"attributes\":[]},"
+                + "\"attributes\":[{\"name\":\"Group\",\"values\":[{\"value\":\"Admins\"}]},{\"name\":\"mail\",\"values\":[]}]}]}";
+            var result = Cmdlets.Invoke<ParseConvertV4ToConnectorVariables, ADConnectorParams>("Json", json);
+
+            Assert.Equal("nochange", result.DictionaryMap["groupsMap"]["Admins"]);
+            Assert.Equal(new[] { "", "0" }, result.ExtensibleAttributeMap["mail"]);
+        }
+
+        [Fact]
         public void ConvertToSearchConnectorVariablesV4TakesQueryAndReturnData()
         {
             var json = "{\"identityName\":\"sAMAccountName\",\"metaData\":{\"requestID\":\"r2\",\"url\":\"ldap://dc\",\"login\":\"a\",\"password\":\"p\","

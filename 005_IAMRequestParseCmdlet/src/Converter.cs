@@ -54,7 +54,7 @@ namespace IAMRequestParseCmdlet
                             }
                         }
                     }
-                    if (string.Equals(attribute.Name, permissions, StringComparison.OrdinalIgnoreCase))
+                    else if (string.Equals(attribute.Name, permissions, StringComparison.OrdinalIgnoreCase))
                     {
                         if (attribute.AttributeContainer != null && attribute.AttributeContainer.AttributeList != null)
                         {
@@ -187,7 +187,7 @@ namespace IAMRequestParseCmdlet
                             }
                         }
                     }
-                    if (string.Equals(attribute.Name, permissions, StringComparison.OrdinalIgnoreCase))
+                    else if (string.Equals(attribute.Name, permissions, StringComparison.OrdinalIgnoreCase))
                     {
                         if (attribute.AttributeContainer != null && attribute.AttributeContainer.AttributeList != null)
                         {
@@ -483,7 +483,7 @@ namespace IAMRequestParseCmdlet
                             }
                         }
                     }
-                    if (string.Equals(attribute.Name, permissions, StringComparison.OrdinalIgnoreCase))
+                    else if (string.Equals(attribute.Name, permissions, StringComparison.OrdinalIgnoreCase))
                     {
                         if (attribute.AttributeContainer != null && attribute.AttributeContainer.AttributeList != null)
                         {
@@ -616,7 +616,7 @@ namespace IAMRequestParseCmdlet
                             }
                         }
                     }
-                    if (string.Equals(attribute.Name, permissions, StringComparison.OrdinalIgnoreCase))
+                    else if (string.Equals(attribute.Name, permissions, StringComparison.OrdinalIgnoreCase))
                     {
                         if (attribute.AttributeContainer != null && attribute.AttributeContainer.AttributeList != null)
                         {

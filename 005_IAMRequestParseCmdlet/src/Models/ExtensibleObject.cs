@@ -85,7 +85,7 @@ namespace IAMRequestParseCmdlet.Models
 
         protected ExtensibleObjectType extensibleObjectType;
 
-        [XmlElement(ElementName = "extensibleObjectType", Namespace = "http://www.lornetix.org/service/types"), DataMember(Name = "extensibleObjectType", Order = 5)]
+        [XmlElement(ElementName = "extensibleObjectType", Namespace = "http://www.lornetix.org/service/types"), DataMember(Name = "extensibleObjectType", Order = 6)]
         public ExtensibleObjectType ExtensibleObjectType
         {
             get { return this.extensibleObjectType; }

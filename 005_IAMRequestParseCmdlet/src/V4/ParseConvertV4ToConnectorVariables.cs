@@ -48,7 +48,7 @@ namespace IAMRequestParseCmdlet.V4
 
             foreach (StringConnectorAttribute attr in provisioning.attributes[0].metaData.attributes)
             {
-                if (attr.values != null) parameters.Add(attr.name, attr.values[0].value);
+                if (attr.values != null && attr.values.Count > 0) AddValueInDictionary(parameters, attr.name, attr.values[0].value, "attributeMap");
             }
 
             Dictionary<string, string> groupsMap = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -67,7 +67,7 @@ namespace IAMRequestParseCmdlet.V4
                         foreach (StringOperationalConnectorValue value in attr.values)
                         {
                             string valueName = value.value;
-                            string valueOperation = value.operation.Value.ConvertOperationEnum().ToString();
+                            string valueOperation = (value.operation ?? AttributeOperationEnum.NO_CHANGE).ConvertOperationEnum().ToString();
 
                             AddValueInDictionary(groupsMap, valueName, valueOperation, "groupsMap");
                         }
@@ -78,7 +78,7 @@ namespace IAMRequestParseCmdlet.V4
                         foreach (StringOperationalConnectorValue value in attr.values)
                         {
                             string valueName = value.value;
-                            string valueOperation = value.operation.Value.ConvertOperationEnum().ToString();
+                            string valueOperation = (value.operation ?? AttributeOperationEnum.NO_CHANGE).ConvertOperationEnum().ToString();
 
                             AddValueInDictionary(permissionsMap, valueName, valueOperation, "permissionsMap");
                         }
@@ -90,7 +90,7 @@ namespace IAMRequestParseCmdlet.V4
                         foreach (StringOperationalConnectorValue value in attr.values)
                         {
                             string valueName = value.value;
-                            string valueOperation = value.operation.Value.ConvertOperationEnum().ToString();
+                            string valueOperation = (value.operation ?? AttributeOperationEnum.NO_CHANGE).ConvertOperationEnum().ToString();
 
                             AddValueInDictionary(managersMap, valueName, valueOperation, "managersMap");
                         }
@@ -103,7 +103,7 @@ namespace IAMRequestParseCmdlet.V4
                         foreach (StringOperationalConnectorValue value in attr.values)
                         {
                             string valueName = value.value;
-                            string valueOperation = value.operation.Value.ConvertOperationEnum().ToString();
+                            string valueOperation = (value.operation ?? AttributeOperationEnum.NO_CHANGE).ConvertOperationEnum().ToString();
 
                             AddValueInDictionary(membersOfMap, valueName, valueOperation, "membersMap");
                         }
@@ -128,7 +128,7 @@ namespace IAMRequestParseCmdlet.V4
                         }
                     }
                     int index = forCSV.LastIndexOf(',');
-                    forCSV = forCSV.Substring(0, index);
+                    if (index >= 0) forCSV = forCSV.Substring(0, index);
 
 
                     string attributeName = attr.name;

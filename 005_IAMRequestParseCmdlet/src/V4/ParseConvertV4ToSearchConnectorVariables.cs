@@ -42,6 +42,10 @@ namespace IAMRequestParseCmdlet.V4
 
         private string GetReturnData(UserConnectorObject provisioning)
         {
+            if (provisioning.attributes == null) {
+                return String.Empty;
+            }
+
             StringBuilder returnData = new StringBuilder();
 
             for (int i = 0; i < provisioning.attributes.Count; i++)
