@@ -54,7 +54,7 @@ namespace Tests
                     {
                         "log 1: action=ADD result=done", "log 1:   RequestId=r1",
                         "child: action=ADD result=ok", "child:   ExtendedResponse=",
-                        "child: action=MODIFY result=" + longResult.Substring(0, 49), "child:   ExtendedResponse=" + longResult
+                        "child: action=MODIFY result=" + longResult.Substring(0, 50), "child:   ExtendedResponse=" + longResult
                     }, stored);
                 }
                 finally

@@ -45,6 +45,7 @@ namespace IAMResponder
                 } 
                 catch (Exception ex)
                 {                    
+                    client.Abort();
                     result = new Response(false, ex);
                 }
             }

@@ -37,7 +37,7 @@ namespace IAMResponder.CmdLets
             set { logActionType = value; }
         }
 
-        private string requestResultMessage;
+        private string requestResultMessage = "Bulk action connector response";
         [Parameter]
         public string RequestResultMessage
         {
@@ -89,7 +89,7 @@ namespace IAMResponder.CmdLets
 
                     if (!string.IsNullOrEmpty(res) && res.Length > 50)
                     {
-                        log2.Result = res.Substring(0, 49);
+                        log2.Result = res.Substring(0, 50);
                         log2.ExtendedResponse = res;
                     }
                     else
