@@ -15,7 +15,7 @@ namespace ConnectorDAL.LogDatabase
             using (SqlCeConnection conn = new SqlCeConnection(connectionString))
             {
                 conn.Open();
-                var cmd = new SqlCeCommand(@"CREATE TABLE [EventTypes] ([Id] int IDENTITY (1, 1) NOT NULL, [EventType] nvarchar(255) NOT NULL);", conn);
+                using var cmd = new SqlCeCommand(@"CREATE TABLE [EventTypes] ([Id] int IDENTITY (1, 1) NOT NULL, [EventType] nvarchar(255) NOT NULL);", conn);
                 cmd.ExecuteNonQuery();
                 cmd.CommandText = @"ALTER TABLE [EventTypes] ADD CONSTRAINT [PK_EventTypes] PRIMARY KEY ([Id]);";
                 cmd.ExecuteNonQuery();

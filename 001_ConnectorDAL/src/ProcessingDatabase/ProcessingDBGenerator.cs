@@ -26,7 +26,7 @@ namespace ConnectorDAL.ProcessingDatabase
             using (SqlCeConnection conn = new SqlCeConnection(connectionString))
             {
                 conn.Open();
-                var cmd = new SqlCeCommand(requestStatusesTable, conn);
+                using var cmd = new SqlCeCommand(requestStatusesTable, conn);
                 cmd.ExecuteNonQuery();
                 cmd.CommandText = sourceTable;
                 cmd.ExecuteNonQuery();

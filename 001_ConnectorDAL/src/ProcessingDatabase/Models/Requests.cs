@@ -40,7 +40,7 @@ namespace ConnectorDAL.ProcessingDatabase.Models
         }
         public override int GetHashCode()
         {
-            return this.RequestId.GetHashCode();
+            return this.Id.GetHashCode();
         }
 
         public override string ToString()
