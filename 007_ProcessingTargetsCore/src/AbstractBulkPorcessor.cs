@@ -31,12 +31,14 @@ namespace ProcessingTargetsCore
             stopWatch.Start();
             _list.AsParallel().WithDegreeOfParallelism(workCount).ForAll(task =>
             {
+                bool isFunctionDone = false;
                 try
                 {
                     Tres res = task.Function(task.Param);
+                    isFunctionDone = true;
                     if (task.Callback != null) task.Callback(new WorkCallback<Tres, T>(res, task.Param));
                 }
-                catch (Exception ex)
+                catch (Exception ex) when (!isFunctionDone)
                 {
                     if (task.Callback != null) task.Callback(new WorkCallback<Tres,T>(task.Param, ex));
                 }
