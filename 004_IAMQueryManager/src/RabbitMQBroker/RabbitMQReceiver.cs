@@ -86,7 +86,7 @@ namespace IAMQueryManager.RabbitMQBroker
             }
             catch
             {
-                _connection.Close();
+                _connection.Abort();
                 throw;
             }
         }
