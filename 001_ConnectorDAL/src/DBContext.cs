@@ -142,8 +142,7 @@ namespace ConnectorDAL {
 		public object ExecuteScalar(string query, Dictionary<string, object> param = null) {
             try {
                 var select = CreateSelectQuery();
-                object result = select.ExecuteScalar(query, param, null);
-                return result;
+                return select.ExecuteScalar(query, param, null);
             }
 			catch (SqlCeException  exception) {
                 HandleDataBaseException(exception);

@@ -8,14 +8,12 @@ namespace ConnectorDAL
 
         public static ILogRepository CreateLogRepository(string dbConnection)
         {
-            ILogRepository logRepository = new LogRepository(dbConnection);
-            return logRepository;
+            return new LogRepository(dbConnection);
         }
 
         public static IProvisioningTargetsRepository CreateProvisioningRepository(string dbConnection)
         {
-            IProvisioningTargetsRepository provisioningTargetsRepository = new ProvisioningTargetsRepository(dbConnection);
-            return provisioningTargetsRepository;
+            return new ProvisioningTargetsRepository(dbConnection);
         }
 
         public DatabaseManager()

@@ -60,11 +60,8 @@ namespace ConnectorDAL.Powershell
                 request.ResponseAddress = this.ResponseAddress;
                 request.StatusId = status.Id;
                 request.RequestSourceId = requestSource.Id;
-                bool result = false;
 
-                result = reposirory.AddRequestData(request, Targets);
-
-                WriteObject(result);
+                WriteObject(reposirory.AddRequestData(request, Targets));
             }
             catch (Exception ex)
             {                
