@@ -534,14 +534,14 @@ namespace ConnectorService
                 logManager?.WriteDebugLog("Processing worker is waiting for completion... " +
                                           $"current statuses: processingWorker.IsRunning = '{processingWorker.IsRunning}'",
                                           LogType.Info, ReflectionHelper.GetFullMethodName());
-                Thread.Sleep(200);
+                Thread.Sleep(Constants.SleepMSBeforeRecheckReadyTargets);
             }
             while (respondingWorker.IsRunning)
             {
                 logManager?.WriteDebugLog("Responding worker is waiting for completion... " +
                                           $"current statuses: respondingWorker.IsRunning = '{respondingWorker.IsRunning}'",
                                           LogType.Info, ReflectionHelper.GetFullMethodName());
-                Thread.Sleep(200);
+                Thread.Sleep(Constants.SleepMSBeforeRecheckReadyTargets);
             }
             logManager?.WriteDebugLog("Await stopping for processingWorker and respondingWorker completed.", LogType.Info, ReflectionHelper.GetFullMethodName());
         }
@@ -703,9 +703,6 @@ namespace ConnectorService
             var messageBrokerConnectionParams = RabbitMQSenderBuilder.GetMessageBrokerConnectionParams(null);
             if (messageBrokerConnectionParams.GetType() == typeof(RabbitMQConnectionParams))
             {
-                var connectionParams =
-                    (RabbitMQConnectionParams)messageBrokerConnectionParams;
-
                 if (_brokerReceiver == null)
                 {
                     CreateBrockerReceiver();
@@ -713,7 +710,7 @@ namespace ConnectorService
 
                 else
                 {
-                    if (!(_brokerReceiver.GetConnectionParameters() as RabbitMQConnectionParams)?.Equals(connectionParams) == true || _brokerReceiver.IsOpen == false)
+                    if (!(_brokerReceiver.GetConnectionParameters() as RabbitMQConnectionParams)?.Equals(messageBrokerConnectionParams) == true || _brokerReceiver.IsOpen == false)
                     {
                         logManager.WriteCompleteLog("Reconnecting to message broker", LogType.Info, ReflectionHelper.GetFullMethodName());
                         DisconnectBrokerReceiverConnection();

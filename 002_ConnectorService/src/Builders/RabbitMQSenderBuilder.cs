@@ -104,7 +104,7 @@ namespace ConnectorService.Builders
 
             // Values are passed in this order: host, username, password, vhost, receive queue,
             // response queue, port.
-            var messageBrokerConnectionParams = new RabbitMQConnectionParams(
+            return new RabbitMQConnectionParams(
                 configFileValues["RabbitMQBrokerHost"],
                 configFileValues["RabbitMQBrokerUsername"],
                 configFileValues["RabbitMQBrokerPassword"],
@@ -112,8 +112,6 @@ namespace ConnectorService.Builders
                 configFileValues["RabbitMQReceiveQueryName"],
                 configFileValues["RabbitMQResponseQueryName"],
                 configFileValues["RabbitMQBrokerPort"]);
-
-            return messageBrokerConnectionParams;
         }
     }
 }

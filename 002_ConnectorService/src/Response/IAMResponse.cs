@@ -26,8 +26,8 @@ namespace ConnectorService.Response
             {
                 throw new ArgumentNullException("provisioningResponse can not be null");
             }
-            var ConnectorObjectMapper = JsonConvert.DeserializeObject<ProvisioningConnectorRequest>(requestData.Request.ConvertBase64ToString());
-            return GetRequestResponse(requestData, provisioningResponse, ConnectorObjectMapper);
+            var connectorObjectMapper = JsonConvert.DeserializeObject<ProvisioningConnectorRequest>(requestData.Request.ConvertBase64ToString());
+            return GetRequestResponse(requestData, provisioningResponse, connectorObjectMapper);
         }
 
         private string GetReturnData(ProvisioningResponse provisioningResponse, UserConnectorObject connectorObjectMapper)
@@ -73,15 +73,15 @@ namespace ConnectorService.Response
             }
             if (string.Equals(powershellRequestData.Operation, "LOGIN", System.StringComparison.OrdinalIgnoreCase))
             {
-                if (provisioningResponse.ReturnData is PowershellLoginOperationResponse x)
+                if (provisioningResponse.ReturnData is PowershellLoginOperationResponse loginResponse)
                 {
-                    resp.passwordExpirationDate = x.passwordExpirationDate;
-                    resp.daysToExpiration = x.daysToExpiration;
-                    resp.passwordChangeNeeded = x.passwordChangeNeeded;
-                    resp.accountEnabled = x.accountEnabled;
-                    resp.accountFound = x.accountFound;
-                    resp.communicationException = x.communicationException;
-                    if (x.THROW_FAIL)
+                    resp.passwordExpirationDate = loginResponse.passwordExpirationDate;
+                    resp.daysToExpiration = loginResponse.daysToExpiration;
+                    resp.passwordChangeNeeded = loginResponse.passwordChangeNeeded;
+                    resp.accountEnabled = loginResponse.accountEnabled;
+                    resp.accountFound = loginResponse.accountFound;
+                    resp.communicationException = loginResponse.communicationException;
+                    if (loginResponse.THROW_FAIL)
                     {
                         resp.success = false;
                         resp.failure = true;
