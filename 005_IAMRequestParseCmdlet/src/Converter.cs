@@ -149,8 +149,7 @@ namespace IAMRequestParseCmdlet
             dictionaryMap.Add("computerGroupMap", computerGroupMap);
             dictionaryMap.Add("membersMap", membersMap);
 
-            ADConnectorParams adConnectorParams = CreateADConnectorParams(function, attributeMap, extensibleAttributeMap, dictionaryMap);
-            return adConnectorParams;
+            return CreateADConnectorParams(function, attributeMap, extensibleAttributeMap, dictionaryMap);
         }
 
         public static ADConnectorParams Modify(string json)
@@ -282,8 +281,7 @@ namespace IAMRequestParseCmdlet
             dictionaryMap.Add("computerGroupMap", computerGroupMap);
             dictionaryMap.Add("membersMap", membersMap);
 
-            ADConnectorParams adConnectorParams = CreateADConnectorParams(function, attributeMap, extensibleAttributeMap, dictionaryMap);
-            return adConnectorParams;
+            return CreateADConnectorParams(function, attributeMap, extensibleAttributeMap, dictionaryMap);
         }
 
         public static ADConnectorParams Delete(string json)
@@ -327,8 +325,7 @@ namespace IAMRequestParseCmdlet
                 }
             }
 
-            ADConnectorParams adConnectorParams = CreateADConnectorParams(function, attributeMap, null, null);
-            return adConnectorParams;
+            return CreateADConnectorParams(function, attributeMap, null, null);
         }
 
 
@@ -359,8 +356,7 @@ namespace IAMRequestParseCmdlet
                 }
             }
 
-            ADConnectorParams adConnectorParams = CreateADConnectorParams(function, attributeMap, extensibleAttributeMap, null);
-            return adConnectorParams;
+            return CreateADConnectorParams(function, attributeMap, extensibleAttributeMap, null);
         }
 
         public static ADConnectorParams search(string json)
@@ -377,8 +373,7 @@ namespace IAMRequestParseCmdlet
             attributeMap.Add("extensibleObjectType", searchRequest.ExtensibleObject?.ExtensibleObjectType.ToString());
             string function = "search";
 
-            ADConnectorParams adConnectorParams = CreateADConnectorParams(function, attributeMap, null, null);
-            return adConnectorParams;
+            return CreateADConnectorParams(function, attributeMap, null, null);
         }
 
         #endregion CRUD Operations
@@ -400,8 +395,7 @@ namespace IAMRequestParseCmdlet
             attributeMap.Add("extensibleObjectType", passwordRequest.ExtensibleObject?.ExtensibleObjectType.ToString());
             string function = "setPassword";
 
-            ADConnectorParams adConnectorParams = CreateADConnectorParams(function, attributeMap, null, null);
-            return adConnectorParams;
+            return CreateADConnectorParams(function, attributeMap, null, null);
         }
 
         public static ADConnectorParams Reset_Password(string json)
@@ -420,8 +414,7 @@ namespace IAMRequestParseCmdlet
             attributeMap.Add("extensibleObjectType", passwordRequest.ExtensibleObject?.ExtensibleObjectType.ToString());
             string function = "resetPassword";
 
-            ADConnectorParams adConnectorParams = CreateADConnectorParams(function, attributeMap, null, null);
-            return adConnectorParams;
+            return CreateADConnectorParams(function, attributeMap, null, null);
         }
 
         public static ADConnectorParams Validate_Password(string json)
@@ -440,8 +433,7 @@ namespace IAMRequestParseCmdlet
             attributeMap.Add("extensibleObjectType", passwordRequest.ExtensibleObject?.ExtensibleObjectType.ToString());
             string function = "validatePassword";
 
-            ADConnectorParams adConnectorParams = CreateADConnectorParams(function, attributeMap, null, null);
-            return adConnectorParams;
+            return CreateADConnectorParams(function, attributeMap, null, null);
         }
 
         #endregion Password Operations
@@ -577,8 +569,7 @@ namespace IAMRequestParseCmdlet
             dictionaryMap.Add("computerGroupMap", computerGroupMap);
             dictionaryMap.Add("membersMap", membersMap);
 
-            ADConnectorParams adConnectorParams = CreateADConnectorParams(function, attributeMap, extensibleAttributeMap, dictionaryMap);
-            return adConnectorParams;
+            return CreateADConnectorParams(function, attributeMap, extensibleAttributeMap, dictionaryMap);
         }
 
         public static ADConnectorParams resume(string json)
@@ -710,8 +701,7 @@ namespace IAMRequestParseCmdlet
             dictionaryMap.Add("computerGroupMap", computerGroupMap);
             dictionaryMap.Add("membersMap", membersMap);
 
-            ADConnectorParams adConnectorParams = CreateADConnectorParams(function, attributeMap, extensibleAttributeMap, dictionaryMap);
-            return adConnectorParams;
+            return CreateADConnectorParams(function, attributeMap, extensibleAttributeMap, dictionaryMap);
         }
 
         #endregion Suspend / Resume
