@@ -79,23 +79,23 @@ namespace IAMResponder.CmdLets
 
             if (childLogs != null)
             {
-                foreach (var _childLog in childLogs)
+                foreach (var childLogData in childLogs)
                 {
-                    var log2 = log.AddLog();
+                    var childLog = log.AddLog();
 
-                    log2.Action = ObjectToActionData(_childLog["childLog.Action"]);
+                    childLog.Action = ObjectToActionData(childLogData["childLog.Action"]);
 
-                    var res = _childLog["childLog.Result"]?.ToString();
+                    var res = childLogData["childLog.Result"]?.ToString();
 
-                    if (!string.IsNullOrEmpty(res) && res.Length > 50)
+                    if (!string.IsNullOrEmpty(res) && res.Length > IDMLog._maxResultCharCount)
                     {
-                        log2.Result = res.Substring(0, 50);
-                        log2.ExtendedResponse = res;
+                        childLog.Result = res.Substring(0, IDMLog._maxResultCharCount);
+                        childLog.ExtendedResponse = res;
                     }
                     else
                     {
-                        log2.Result = res;
-                        log2.ExtendedResponse = string.Empty;
+                        childLog.Result = res;
+                        childLog.ExtendedResponse = string.Empty;
                     }
 
                 }
@@ -126,8 +126,7 @@ namespace IAMResponder.CmdLets
 
             try
             {
-                var result = (ActionType)Enum.Parse(typeof(ActionType), actionName);
-                return result;
+                return (ActionType)Enum.Parse(typeof(ActionType), actionName);
             }
             catch
             {

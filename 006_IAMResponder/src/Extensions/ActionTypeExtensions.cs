@@ -28,18 +28,18 @@ namespace IAMResponder.Extensions
                     actionType));
             }
 
-            var _Name = string.Empty;
+            var name = string.Empty;
 
             try
             {
-                _Name = ((ActionNameAttribute)attrs[0]).Name;
+                name = ((ActionNameAttribute)attrs[0]).Name;
             }
             catch
             {
-                _Name = null;
+                name = null;
             }
 
-            return _Name;
+            return name;
         }
 
 	    private static void FillFeilds()
@@ -67,17 +67,17 @@ namespace IAMResponder.Extensions
             foreach (var actionTypeField in _actionTypeFields)
             {
                 object[] attrs = actionTypeField.GetCustomAttributes(typeof(ActionNameAttribute), true);
-                var _Name = string.Empty;
+                var name = string.Empty;
 
                 try
                 {
-                    _Name = ((ActionNameAttribute)attrs[0]).Name;
+                    name = ((ActionNameAttribute)attrs[0]).Name;
                 }
                 catch
                 {
                 }
 
-                if (attrs == null || _Name != action) continue;
+                if (attrs == null || name != action) continue;
 
                 return (ActionType)Enum.Parse(typeof(ActionType), actionTypeField.Name);
             }
