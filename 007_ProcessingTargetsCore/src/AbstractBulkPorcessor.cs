@@ -8,12 +8,12 @@ namespace ProcessingTargetsCore
 {
     public  abstract class AbstractBulkPorcessor<T, Tres>
     {
-        private IServiceConfiguration IQueueConfiguration { get; set;  }
+        private IServiceConfiguration Configuration { get; set;  }
         List<WorkTask> _list = new List<WorkTask>();
 
-        public  AbstractBulkPorcessor(IServiceConfiguration iQueueConfiguration=null)
+        public  AbstractBulkPorcessor(IServiceConfiguration configuration=null)
         {
-            IQueueConfiguration = iQueueConfiguration ?? throw new ArgumentNullException("container can not be null at AbstractBulkPorcessor ctor");
+            Configuration = configuration ?? throw new ArgumentNullException("container can not be null at AbstractBulkPorcessor ctor");
         }
 
 
@@ -50,7 +50,7 @@ namespace ProcessingTargetsCore
         const int DefaultMaxThreadConst = 8;
         private int GetThreadCount()
         {
-            int count = IQueueConfiguration == null ? DefaultMaxThreadConst : IQueueConfiguration.GetWorkerThreadSettingCount();
+            int count = Configuration == null ? DefaultMaxThreadConst : Configuration.GetWorkerThreadSettingCount();
             if (count <= 0)
                 count = DefaultMaxThreadConst;
             else if (count > 100)
