@@ -22,9 +22,7 @@ namespace SimulationConverter
         public static bool HidePasswordInJSON(JToken jToken, out string updatedJson)
         {
             updatedJson = string.Empty;
-            bool result = false;
-
-            result = HidePasswordInJSON(jToken, result);
+            bool result = HidePasswordInJSON(jToken, false);
             if (result == true)
             {
                 updatedJson = jToken.ToString(Newtonsoft.Json.Formatting.None);

@@ -21,12 +21,10 @@ namespace SimulationConverter.Actors
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SavedParamsBinder();
-            object savedObject = new object();
             using (FileStream fs = new FileStream(fileName, FileMode.Open))
             {
-                savedObject = bf.Deserialize(fs);
+                return bf.Deserialize(fs);
             }
-            return savedObject;
         }
 
         // Lets a file name only the saved parameter classes and the strings, dictionaries and comparers they hold.
