@@ -37,12 +37,13 @@ namespace IAMResponder.CmdLets
             set { logActionType = value; }
         }
 
-        private string requestResultMessage = "Bulk action connector response";
+        private const string _defaultRequestResultMessage = "Bulk action connector response";
+        private string requestResultMessage = _defaultRequestResultMessage;
         [Parameter]
         public string RequestResultMessage
         {
             get { return requestResultMessage; }
-            set { requestResultMessage = string.IsNullOrEmpty(value) ? "Bulk action connector response" : value; }
+            set { requestResultMessage = string.IsNullOrEmpty(value) ? _defaultRequestResultMessage : value; }
         }
 
         private string requestID;
